@@ -31,14 +31,14 @@ namespace ColorWheel.Controls
             return ColorEx.ToColor(hsb2);
         }
 
-        public static AHSB Alter(this AHSB hsb, double? hue = null, double? saturation = null, double? brightness = null)
+        public static AHSB Alter(this AHSB hsb, double? hue = null, double? s = null, double? br = null)
         {
             if (hue != null)
                 hsb.HueDegree = hue.Value;
-            if (saturation != null)
-                hsb.Saturation = saturation.Value;
-            if (brightness != null)
-                hsb.Brightness = brightness.Value;
+            if (s != null)
+                hsb.Saturation = s.Value;
+            if (br != null)
+                hsb.Brightness = br.Value;
             return hsb;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Microsoft.Practices.Unity;
 using ColorWheel.Controls;
 using System.Windows.Media;
 using System.Windows;

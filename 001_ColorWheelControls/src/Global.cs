@@ -27,7 +27,7 @@ namespace ColorWheel.Controls
 				// same value for the rest of the process.
 				if (!m_isInDesignMode.HasValue)
 				{
-					m_isInDesignMode = System.ComponentModel.DesignerProperties.IsInDesignTool;
+					m_isInDesignMode = System.ComponentModel.DesignerProperties.GetIsInDesignMode(new DependencyObject());
 				}
 
 				return m_isInDesignMode.Value;
