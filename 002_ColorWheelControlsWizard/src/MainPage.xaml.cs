@@ -77,9 +77,4 @@ namespace ColorWheel.Controls.Wizard
 
         private void ShowPaletteWindow(Object s, RoutedEventArgs e) => cpw.Show();
     }
-
-    public enum WheelType
-    {
-       RGB,RYB,RYGB
-    }
 }

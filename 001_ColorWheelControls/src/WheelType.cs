@@ -1,0 +1,7 @@
+namespace ColorWheel.Controls
+{
+    public enum WheelType
+    {
+       RGB,RYB,RYGB
+    }
+}
