@@ -67,7 +67,8 @@ namespace ColorWheel.Controls.Wizard
         {
             int width = (int)brisat.Width;
             int height = (int)brisat.Height;
-            m_brisatBitmap = new WriteableBitmap(width, height);
+            m_brisatBitmap = new WriteableBitmap(width, height, 96, 96, PixelFormats.Bgra32, null);
+            int[] pixels = new int[width * height];
 
             for (int w = 0; w < width; w++)
             {
@@ -95,10 +96,11 @@ namespace ColorWheel.Controls.Wizard
                     // reverse.
                     a.Saturation = (double)w / width;
                     a.Brightness = 1.0 - (double)h / height;
-                    // WriteableBitmap.Pixels is row-major, with one int per pixel.
-                    m_brisatBitmap.Pixels[h * width + w] = ConvertToARGB32(a.ToColor());
+                    // The pixels are row-major, with one int per pixel.
+                    pixels[h * width + w] = ConvertToARGB32(a.ToColor());
                 }
             }
+            m_brisatBitmap.WritePixels(new Int32Rect(0, 0, width, height), pixels, width * 4, 0);
             brisat.Source = m_brisatBitmap;
         }
         private int ConvertToARGB32(Color color)
@@ -237,7 +239,7 @@ namespace ColorWheel.Controls.Wizard
 
         void OnWheelTypeSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (wheelType != null &&
+            if (wheel != null &&
                 (int)wheel.WheelType != wheelType.SelectedIndex)
             {
                 m_updatePaletterSlider = true;
