@@ -247,7 +247,9 @@ namespace ColorWheel.Controls.Wizard
                 wheel.WheelType = (WheelType)wheelType.SelectedIndex;
                 wheel.Redraw();
 
+                m_changing = true;
                 InvalidateColors(true, true, true);
+                m_changing = false;
             }
         }
 
@@ -737,14 +739,19 @@ namespace ColorWheel.Controls.Wizard
                     // Re-assigning BaseAngle runs its setter again after the schema has changed.
                     // The selection is then reset to the first palette colour.
                     palette.BaseAngle = palette.BaseAngle;
-                    m_selected = wheel.Wheel.Palette.Colors[0];
+                    SelectedColorIndex = 0;
                 }
                 // Custom is stored without that regeneration, so the colours the user edited are
                 // kept.
                 palette.Schema = val;
                 wheel.Redraw();
 
+                // The SelectedColor setter's switch to Custom runs this with m_changing already
+                // held, and that hold must outlast it.
+                bool changing = m_changing;
+                m_changing = true;
                 InvalidateColors(true, true, true);
+                m_changing = changing;
             }
         }
         void OnToggleSaturationClick(object sender, RoutedEventArgs e)
