@@ -46,8 +46,8 @@ namespace ColorWheel.Controls
             double x10 = Lerp(x, q010, q110, x1, x2);
             double x01 = Lerp(x, q001, q101, x1, x2);
             double x11 = Lerp(x, q011, q111, x1, x2);
-            double r0 = Lerp(y, x00, x01, y1, y2);
-            double r1 = Lerp(y, x10, x11, y1, y2);
+            double r0 = Lerp(y, x00, x10, y1, y2);
+            double r1 = Lerp(y, x01, x11, y1, y2);
             return Lerp(z, r0, r1, z1, z2);
         }
 
