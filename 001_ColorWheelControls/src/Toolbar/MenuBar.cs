@@ -45,11 +45,15 @@ namespace ColorWheel.Controls.Toolbar
 
         private static void SubItemsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // Replacing the collection rebuilds the panel, but only the instance assigned in the
-            // constructor has a CollectionChanged handler.
+            // Replacing the collection moves the CollectionChanged handler onto the new one and
+            // rebuilds the panel.
             if (e.OldValue != e.NewValue)
             {
                 var s = d as MenuBar;
+                if (e.OldValue != null)
+                    (e.OldValue as ObservableCollection<FrameworkElement>).CollectionChanged -= s.ToolbarCollectionChanged;
+                if (e.NewValue != null)
+                    (e.NewValue as ObservableCollection<FrameworkElement>).CollectionChanged += s.ToolbarCollectionChanged;
                 s.ToolbarCollectionChanged(s, null);
             }
         }
@@ -75,7 +79,6 @@ namespace ColorWheel.Controls.Toolbar
         {
             this.DefaultStyleKey = typeof(MenuBar);
             this.SubItems = new ObservableCollection<FrameworkElement>();
-            this.SubItems.CollectionChanged += new NotifyCollectionChangedEventHandler(ToolbarCollectionChanged);
         }
 
         public static readonly DependencyProperty ExpandCollapseTextProperty =
@@ -95,6 +98,8 @@ namespace ColorWheel.Controls.Toolbar
             if (m_container != null)
             {
                 m_container.Children.Clear();
+                if (this.SubItems == null)
+                    return;
                 foreach (FrameworkElement item in this.SubItems)
                 {
                     // An element can have only one visual parent, so it is detached from its old
@@ -155,6 +160,8 @@ namespace ColorWheel.Controls.Toolbar
 
             // Items added before the template existed are placed into the panel now.
             this.ToolbarCollectionChanged(this, null);
+            // Collapsed may have been set before the panel existed.
+            this.ExpandCollapse();
         }
 
         #region Open-Close SubItems

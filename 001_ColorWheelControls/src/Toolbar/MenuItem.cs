@@ -30,7 +30,7 @@ namespace ColorWheel.Controls.Toolbar
 		#region Implementation Fields
 
 		protected const string LayoutRoot = "LayoutRoot";
-		protected Border m_border;
+		protected FrameworkElement m_border;
 		protected IMenuParent m_menuParent;
 		protected bool m_isOpen;
 		protected bool m_capture;
@@ -215,9 +215,9 @@ namespace ColorWheel.Controls.Toolbar
 		{
 			base.OnApplyTemplate();
 			
-			// The template part is read as a Border, so a template whose LayoutRoot is of another
-			// type leaves m_border null. No mouse handlers are attached in that case.
-			m_border = base.GetTemplateChild(LayoutRoot) as Border;
+			// The template part is read as any element, so a StackPanel or a Border serves. Without
+			// it, no mouse handlers are attached.
+			m_border = base.GetTemplateChild(LayoutRoot) as FrameworkElement;
 
 			// The pop-up must exist before ResetSubItemCollection runs below, because the reset
 			// does nothing without it.
@@ -539,11 +539,11 @@ namespace ColorWheel.Controls.Toolbar
 			ResetSubItemCollection();
 
 			// Handle Right Boundary
-			if(m_popup.HorizontalOffset + m_popup.ActualWidth > f.ActualWidth)
+			if(m_popup.HorizontalOffset + m_content.ActualWidth > f.ActualWidth)
 			{
 				// Keeps a 5-pixel margin from the window edge. For example, with a 800-wide window
 				// and a 200-wide pop-up at X=700, the pop-up moves to 595.
-				m_popup.HorizontalOffset = f.ActualWidth - m_popup.ActualWidth - 5;
+				m_popup.HorizontalOffset = f.ActualWidth - m_content.ActualWidth - 5;
 			}
 		}
 

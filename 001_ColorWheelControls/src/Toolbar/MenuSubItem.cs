@@ -43,19 +43,23 @@ namespace ColorWheel.Controls.Toolbar
         }
 
         public static readonly DependencyProperty IsCheckedProperty =
-            DependencyProperty.Register("IsChecked", typeof(bool?), typeof(MenuSubItem), new PropertyMetadata(default(bool?)));
+            DependencyProperty.Register("IsChecked", typeof(bool?), typeof(MenuSubItem), new PropertyMetadata(default(bool?), IsCheckedChanged));
         public bool? IsChecked
         {
             get { return (bool?)this.GetValue(IsCheckedProperty); }
-            set
-            {
-                this.SetValue(IsCheckedProperty, value);
-                // The check glyph is shown only for true; null and false both clear it.
-                if (value == null || value == false)
-                    IsCheckedSymbol = string.Empty;
-                else
-                    IsCheckedSymbol = "a";
-            }
+            set { this.SetValue(IsCheckedProperty, value); }
+        }
+
+        // Runs for markup and bindings too, which bypass the setter.
+        private static void IsCheckedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var item = d as MenuSubItem;
+            bool? value = (bool?)e.NewValue;
+            // The check glyph is shown only for true; null and false both clear it.
+            if (value == null || value == false)
+                item.IsCheckedSymbol = string.Empty;
+            else
+                item.IsCheckedSymbol = "a";
         }
 
         public static readonly DependencyProperty IsCheckedSymbolProperty =
