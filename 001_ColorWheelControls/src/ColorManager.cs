@@ -140,8 +140,9 @@ namespace ColorWheel.Controls
                     }
 
                     // Null and UnsetValue-free results are cached too, so a later change to m_dict
-                    // is not seen until the cache is cleared.
-                    m_cached[fullname] = outColor;
+                    // is not seen until the cache is cleared. A brush is cached as a clone, so the
+                    // caller does not share the cached instance either.
+                    m_cached[fullname] = outColor as Brush != null ? (outColor as Brush).Clone() : outColor;
                 }
 
                 return outColor;
@@ -221,7 +222,7 @@ namespace ColorWheel.Controls
                     grad.GradientStops.Add(new GradientStop() { Color = c.Lighter(), Offset = 0 });
                     grad.GradientStops.Add(new GradientStop() { Color = c.Lighter().Lighter(), Offset = 1 });
                 }
-                else if (style.EndsWith("dartdarker"))
+                else if (style.EndsWith("darkdarker"))
                 {
                     grad.GradientStops.Add(new GradientStop() { Color = c.Darker(), Offset = 0 });
                     grad.GradientStops.Add(new GradientStop() { Color = c.Darker().Darker(), Offset = 1 });
