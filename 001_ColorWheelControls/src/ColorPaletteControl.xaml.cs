@@ -25,6 +25,7 @@ namespace ColorWheel.Controls
         int m_selectedIndex = -1;
         bool m_changing = false; //prevent changing during value update
         bool m_updatePaletterSlider = true;
+        bool m_slidersSetUp = false; //slider handlers are added once
 
         int m_wheelIndex = 0;
         int m_toolIndex = 0;
@@ -130,6 +131,7 @@ namespace ColorWheel.Controls
                     // base angle recomputes the palette colours on the new wheel.
                     if (Palette.Wheel.GetType() != wheel.GetType())
                     {
+                        m_updatePaletterSlider = true;
                         Palette.Wheel = wheel;
                         Palette.UpdateBaseAngle(Palette.BaseAngle);
                     }
@@ -182,11 +184,16 @@ namespace ColorWheel.Controls
                     palette.Schema = schema;
                     palette.BaseAngle = palette.BaseAngle; //assign itself to rebuild schema
 
-                    CurrentColor = wheel.Palette.Colors[0];
+                    SelectedColorIndex = 0;
                 }
                 palette.Schema = schema;
 
+                // Held so the refreshed hue slider does not switch the new schema back to Free;
+                // the SelectedColor setter's own hold must outlast this.
+                bool changing = m_changing;
+                m_changing = true;
                 InvalidateColors(true, true, true);
+                m_changing = changing;
             }
         }
 
@@ -397,6 +404,8 @@ namespace ColorWheel.Controls
             if (updateSliderValue)
             {
                 //update sliders against colors
+                UpdateSlider(redSlider, CurrentColor.RgbColor.R);
+                UpdateSlider(greenSlider, CurrentColor.RgbColor.G);
                 UpdateSlider(blueSlider, CurrentColor.RgbColor.B);
                 UpdateSlider(hueSlider, (int)(Wheel.GetAngle(CurrentColor.Color) % 360));
                 UpdateSlider(saturationSlider, CurrentColor.Color.Saturation255);
@@ -406,6 +415,10 @@ namespace ColorWheel.Controls
 
             // -start update slider color
 
+            redSlider.UpdateBarColor(SelectedRgbColor.Alter(r: 0), SelectedRgbColor.Alter(r: 255));
+
+            greenSlider.UpdateBarColor(SelectedRgbColor.Alter(g: 0), SelectedRgbColor.Alter(g: 255));
+
             blueSlider.UpdateBarColor(SelectedRgbColor.Alter(b: 0), SelectedRgbColor.Alter(b: 255));
 
             saturationSlider.UpdateBarColor(SelectedColor.Alter(s: 0).ToColor(), SelectedColor.Alter(s: 1).ToColor());
@@ -414,7 +427,7 @@ namespace ColorWheel.Controls
 
             alphaSlider.UpdateBarColor(SelectedRgbColor.Alter(a: 0), SelectedRgbColor.Alter(a: 255));
 
-            // The hue bar image is drawn only on the first call.
+            // The hue bar image is drawn on the first call and after each wheel type change.
             if (m_updatePaletterSlider)
             {
                 hueSlider.UpdateImage();
@@ -486,8 +499,9 @@ namespace ColorWheel.Controls
 
         private void SetupSliders()
         {
-            if(wheel != null && wheel.Wheel != null )
+            if(wheel != null && wheel.Wheel != null && !m_slidersSetUp)
             {
+                m_slidersSetUp = true;
                 redSlider.ValueChanged += (s, e) =>
                 {
                     // The cast to byte drops the fraction of the slider value.
@@ -686,6 +700,9 @@ namespace ColorWheel.Controls
                             tb.MouseLeftButtonDown += (s, e) => SelectedColorIndex = (int)(s as FrameworkElement).Tag;
                             this.colors.Children.Add(tb);
                         }
+
+                        if (m_selectedIndex >= 0)
+                            SelectColorById(m_selectedIndex);
                     }
 
                     for (int i = 0; i < colors.Count; i++)
