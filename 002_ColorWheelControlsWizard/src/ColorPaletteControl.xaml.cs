@@ -26,6 +26,7 @@ namespace ColorWheel.Controls.Wizard
         bool m_changing = false;
         WriteableBitmap m_brisatBitmap = null;
         bool m_updatePaletterSlider = true;
+        bool m_slidersSetUp = false;
 
         public event EventHandler OnOK;
 
@@ -350,6 +351,11 @@ namespace ColorWheel.Controls.Wizard
 
         void SetupSliders()
         {
+            // RefreshAll runs again on every resize; the handlers are added only the first time.
+            if (m_slidersSetUp)
+                return;
+            m_slidersSetUp = true;
+
             redSlider.ValueChanged += (s, e) =>
                 {
                     SelectedRgbColor = SelectedRgbColor.Alter(r: (byte)e.NewValue);
@@ -678,6 +684,9 @@ namespace ColorWheel.Controls.Wizard
                         };
                         this.colors.Children.Add(t);
                     }
+
+                    if (m_selectedIndex >= 0)
+                        SelectColorById(m_selectedIndex);
                 }
 
                 // The backgrounds are refreshed on every call, even when the layout was kept.
