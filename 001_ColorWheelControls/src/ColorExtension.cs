@@ -68,9 +68,9 @@ namespace ColorWheel.Controls
             Color a = new Color()
             {
                 A = c.A,
-                R = (byte)(255 - (int)c.R),
-                G = (byte)(255 - (int)c.G),
-                B = (byte)(255 - (int)c.B),
+                R = (byte)(255 - c.R),
+                G = (byte)(255 - c.G),
+                B = (byte)(255 - c.B),
             };
             return a;
         }
@@ -105,14 +105,14 @@ namespace ColorWheel.Controls
             // The lift is the average distance to white times coff, added equally to all channels,
             // so the hue shifts less than per-channel lightening would. E.g. RGB 100,150,200 with
             // .22 gives 34,23,12, an average of 23, so the result is 123,173,223.
-            byte b1 = (byte)((255 - (int)c.B) * coff);
-            byte b2 = (byte)((255 - (int)c.G) * coff);
-            byte b3 = (byte)((255 - (int)c.R) * coff);
-            byte b4 = (byte)((double)((int)b1 + (int)b2 + (int)b3) / 3.0);
+            byte blueLift = (byte)((255 - c.B) * coff);
+            byte greenLift = (byte)((255 - c.G) * coff);
+            byte redLift = (byte)((255 - c.R) * coff);
+            byte lift = (byte)((blueLift + greenLift + redLift) / 3.0);
 
-            c.R = (byte)Math.Min(255, (int)c.R + (int)b4);
-            c.G = (byte)Math.Min(255, (int)c.G + (int)b4);
-            c.B = (byte)Math.Min(255, (int)c.B + (int)b4);
+            c.R = (byte)Math.Min(255, c.R + lift);
+            c.G = (byte)Math.Min(255, c.G + lift);
+            c.B = (byte)Math.Min(255, c.B + lift);
 
             return c;
         }
