@@ -24,7 +24,7 @@ namespace ColorWheel.Controls
         PaletteColor m_selected = new PaletteColor(); //current selected color
         int m_selectedIndex = -1;
         bool m_changing = false; //prevent changing during value update
-        bool m_updatePaletterSlider = true;
+        bool m_updatePaletteSlider = true;
         bool m_slidersSetUp = false; //slider handlers are added once
 
         int m_wheelIndex = 0;
@@ -64,7 +64,7 @@ namespace ColorWheel.Controls
                 m_changing = false;
             };
 
-            brisat.SelectColored += (s, arg) => { SelectedColorIndex = arg.Value; };
+            brisat.ColorSelected += (s, arg) => { SelectedColorIndex = arg.Value; };
 
             Loaded += (s, e) => RefreshAll();
 
@@ -131,7 +131,7 @@ namespace ColorWheel.Controls
                     // base angle recomputes the palette colours on the new wheel.
                     if (Palette.Wheel.GetType() != wheel.GetType())
                     {
-                        m_updatePaletterSlider = true;
+                        m_updatePaletteSlider = true;
                         Palette.Wheel = wheel;
                         Palette.UpdateBaseAngle(Palette.BaseAngle);
                     }
@@ -383,7 +383,6 @@ namespace ColorWheel.Controls
 
         private void UpdateSliders(Boolean updateText = true, Boolean updateSliderValue = true)
         {
-            String hex = String.Empty;
             Color c = CurrentColor.RgbColor;
 
             if (updateText)
@@ -398,8 +397,7 @@ namespace ColorWheel.Controls
                 UpdateText(alphaText, CurrentColor.RgbColor.A);
 
                 //hex value
-                hex = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", c.A, c.R, c.G, c.B);
-                rgbHex.Text = hex;
+                rgbHex.Text = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", c.A, c.R, c.G, c.B);
             }
             if (updateSliderValue)
             {
@@ -428,10 +426,10 @@ namespace ColorWheel.Controls
             alphaSlider.UpdateBarColor(SelectedRgbColor.Alter(a: 0), SelectedRgbColor.Alter(a: 255));
 
             // The hue bar image is drawn on the first call and after each wheel type change.
-            if (m_updatePaletterSlider)
+            if (m_updatePaletteSlider)
             {
                 hueSlider.UpdateImage();
-                m_updatePaletterSlider = false;
+                m_updatePaletteSlider = false;
             }
             // -end update slider color
 
@@ -602,7 +600,7 @@ namespace ColorWheel.Controls
         /// </summary>
         private void ShiftColorCompare()
         {
-            if ((int)cboColor1.SelectedIndex != this.SelectedColorIndex)
+            if (cboColor1.SelectedIndex != this.SelectedColorIndex)
             {
                 cboColor3.SelectedIndex = cboColor2.SelectedIndex;
                 cboColor2.SelectedIndex = cboColor1.SelectedIndex;
@@ -665,7 +663,6 @@ namespace ColorWheel.Controls
                         UpdateColorCompare();
 
                         this.colors.ColumnDefinitions.Clear();
-                        colors = wheel.Palette.Colors;
                         this.colors.Children.Clear();
                         m_samples = new Border[colors.Count];
                         m_names = new TextBlock[colors.Count];
@@ -738,7 +735,6 @@ namespace ColorWheel.Controls
                     if (id == (int)text.Tag)
                     {
                         text.FontWeight = FontWeights.Bold;
-                        id = (int)text.Tag;
                     }
                     else
                     {

@@ -25,7 +25,7 @@ namespace ColorWheel.Controls.Wizard
         int m_selectedIndex = -1;
         bool m_changing = false;
         WriteableBitmap m_brisatBitmap = null;
-        bool m_updatePaletterSlider = true;
+        bool m_updatePaletteSlider = true;
         bool m_slidersSetUp = false;
 
         public event EventHandler OnOK;
@@ -243,7 +243,7 @@ namespace ColorWheel.Controls.Wizard
             if (wheel != null &&
                 (int)wheel.WheelType != wheelType.SelectedIndex)
             {
-                m_updatePaletterSlider = true;
+                m_updatePaletteSlider = true;
 
                 wheel.WheelType = (WheelType)wheelType.SelectedIndex;
                 wheel.Redraw();
@@ -256,8 +256,6 @@ namespace ColorWheel.Controls.Wizard
 
         void UpdateSliders(bool updateText = true, bool updateSliderValue = true)
         {
-            string hexd = string.Empty;
-
             Color cc = m_selected.RgbColor;
 
             if (updateText)
@@ -277,8 +275,7 @@ namespace ColorWheel.Controls.Wizard
 
                 // The hex string puts alpha first, as #AARRGGBB. For example, opaque red is
                 // #FFFF0000.
-                hexd = string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", cc.A, cc.R, cc.G, cc.B);
-                rgbHex.Text = hexd;
+                rgbHex.Text = string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", cc.A, cc.R, cc.G, cc.B);
             }
 
             if (updateSliderValue)
@@ -303,10 +300,10 @@ namespace ColorWheel.Controls.Wizard
             alphaSlider.UpdateBarColor(SelectedRgbColor.Alter(a: 0), SelectedRgbColor.Alter(a: 255));
 
             // draw hue slider
-            if (m_updatePaletterSlider)
+            if (m_updatePaletteSlider)
             {
                 hueSlider.UpdateImage();
-                m_updatePaletterSlider = false;
+                m_updatePaletteSlider = false;
             }
             UpdateColorCompareValues();
 
@@ -541,7 +538,7 @@ namespace ColorWheel.Controls.Wizard
 
             foreach (PaletteColor c in colors)
             {
-                // Each combo box gets its own ComboBoxItem, because a Silverlight element can have
+                // Each combo box gets its own ComboBoxItem, because a WPF element can have
                 // only one parent. The palette colour in Tag is shared.
                 ComboBoxItem i = new ComboBoxItem() { Content = c.Name, Tag = c };
 
@@ -625,7 +622,6 @@ namespace ColorWheel.Controls.Wizard
                     UpdateColorCompare();
 
                     this.colors.ColumnDefinitions.Clear();
-                    colors = wheel.Wheel.Palette.Colors;
 
                     this.colors.Children.Clear();
 
@@ -722,7 +718,6 @@ namespace ColorWheel.Controls.Wizard
                     if (id == (int)t.Tag)
                     {
                         t.FontWeight = FontWeights.Bold;
-                        id = (int)t.Tag;
                     }
                     else
                         t.FontWeight = FontWeights.Normal;
